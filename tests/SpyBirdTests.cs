@@ -26,7 +26,7 @@ public class SpyBirdTests {
 			Console.SetOut(log);
 			string[] line = (step + "=").Split('=');
 			if(step == "title") SceneManager.LoadScene(0);
-			else Assert.True((Program.Play(line[0]) + " bat " + batCollider.activeSelf + log).Contains(line[1]), step);
+			else Assert.True((Program.Play(line[0]) + " bat " + batCollider.activeSelf + log).Contains(line[1]), job + ": " + step);
 		}
 	}
 }
