@@ -48,9 +48,7 @@ namespace UnityEngine {
 	}
 
 	public struct Color { public static Color gray, cyan; }
-
 	public static class Mathf { public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f); }
-
 	public static class Debug {
 		public static void Log(object message) => Console.WriteLine(message);
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -134,13 +132,12 @@ namespace UnityEngine {
 
 	public static class Physics2D {
 		static List<Collider2D> onLayers(int layerMask) => Engine.Active<Collider2D>().FindAll(c => (layerMask >> c.gameObject.layer & 1) != 0);
-
 		public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask) => onLayers(layerMask).Find(c => c.Overlaps(point, size));
-
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
 			var colliders = onLayers(layerMask);
+			direction = direction.normalized;
 			for(float t = 0f; t <= distance; t += 0.05f) {
-				Vector2 point = origin + direction.normalized * t;
+				Vector2 point = origin + direction * t;
 				var hit = colliders.Find(c => c.Overlaps(point, default));
 				if(hit != null) return new RaycastHit2D { collider = hit, point = point };
 			}
@@ -154,9 +151,7 @@ namespace UnityEngine {
 		internal static int _active;
 		static HashSet<MonoBehaviour> _started = new();
 		static HashSet<(Collider2D, Collider2D)> _touching = new();
-
 		internal static List<T> Active<T>() => GameObject._all.Where(g => g.activeSelf).SelectMany(g => g._components.OfType<T>()).ToList();
-
 		internal static void call(MonoBehaviour b, string method, params object[] args) => b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, args);
 
 		public static void Tick(float dt) {
