@@ -16,7 +16,7 @@ namespace Zaldaren {
 
 		Rigidbody2D _rb;
 
-		bool _batSwingning = false;
+		bool _batSwinging = false;
 
 		void Awake() {
 			Instance = this;
@@ -58,9 +58,9 @@ namespace Zaldaren {
 		}
 
 		void SwingBat() {
-			if(!_batSwingning) {
+			if(!_batSwinging) {
 				_batCollider.SetActive(true);
-				_batSwingning = true;
+				_batSwinging = true;
 				_batObj.transform.DOLocalRotate(new Vector3(0f, 0f, 360f), 0.5f, RotateMode.LocalAxisAdd).OnComplete(() => {
 					_batCollider.SetActive(false);
 					Invoke("CooldownBat", 0.7f);
@@ -69,7 +69,7 @@ namespace Zaldaren {
 		}
 
 		void CooldownBat() {
-			_batSwingning = false;
+			_batSwinging = false;
 		}
 	}
 }
