@@ -76,7 +76,7 @@ namespace Zaldaren {
 		void updateSmoothedDirection() {
 			Vector2 currDir = _rb.velocity.normalized;
 			if(currDir.sqrMagnitude > 0f) {
-				_directionBuffer.Add(_rb.velocity.normalized);
+				_directionBuffer.Add(currDir);
 			}
 
 			if(_directionBuffer.Count > DIR_BUFFER_SIZE) {
