@@ -85,7 +85,7 @@ namespace Zaldaren {
 
 			Vector2 sum = Vector2.zero;
 
-			float factor = 1f / 20f;
+			float factor = 1f / DIR_BUFFER_SIZE;
 			for(int i = 0; i < _directionBuffer.Count; ++i) {
 				sum += _directionBuffer[i] * factor;
 			}
